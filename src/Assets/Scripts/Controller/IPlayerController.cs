@@ -1,0 +1,8 @@
+namespace AssemblyCSharp{
+	public interface IPlayerController {
+
+		bool getLeft();
+		bool getRight();
+		bool getJump();
+	}
+}
