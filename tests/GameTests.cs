@@ -180,11 +180,15 @@ public class GameTests
     public void TouchingTheSpikeResetsTheLevel()
     {
         Load("world1");
-        Hold(1);
-        Put(-2.995f, 0.5f);
-        Hold(1, KeyCode.LeftArrow);
-        Assert.All(Players, p => Assert.Equal(new Vector3(0, 0.5f), p.transform.position));
-        Assert.All(Players, p => Assert.Equal(Vector2.zero, p.GetComponent<Rigidbody2D>().velocity));
+        // the same spike resets the level on a second touch too
+        for (int touch = 0; touch < 2; touch++)
+        {
+            Hold(1);
+            Put(-2.995f, 0.5f);
+            Hold(1, KeyCode.LeftArrow);
+            Assert.All(Players, p => Assert.Equal(new Vector3(0, 0.5f), p.transform.position));
+            Assert.All(Players, p => Assert.Equal(Vector2.zero, p.GetComponent<Rigidbody2D>().velocity));
+        }
     }
 
     [Fact]

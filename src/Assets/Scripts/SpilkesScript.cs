@@ -16,8 +16,8 @@ public class SpilkesScript : MonoBehaviour
         // If collider is a player, reset level
         if (coll.gameObject.tag == "Player" && !isKill)
         {
-            MainControl.TheGame.ResetLevel();
             isKill = true;
+            MainControl.TheGame.ResetLevel();
         }
     }
 
