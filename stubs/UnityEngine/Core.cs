@@ -191,7 +191,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Space, UpArrow, DownArrow, RightArrow, LeftArrow
+        None, Space, UpArrow, RightArrow, LeftArrow
     }
 
     public enum TouchPhase
