@@ -22,6 +22,6 @@ public class ChangingColor : MonoBehaviour
     {
         this.currentSprite = Library.Data.colorBoxSprites[(int)spriteChange];
         GetComponent<SpriteRenderer>().sprite = this.currentSprite;
-        gameObject.layer = LayerMask.NameToLayer((string)Library.Data.colorLayers[(int)spriteChange]);
+        gameObject.layer = LayerMask.NameToLayer(Library.Data.colorLayers[(int)spriteChange]);
     }
 }

@@ -26,18 +26,18 @@ public class EndPoint : MonoBehaviour
         if (!isEnded)
         {
             if (PlayerRCol.bounds.Contains(transform.position) 
-                || Physics2D.RaycastAll((Vector2)transform.position, 
-                    (Vector2)(PlayerR.transform.position - transform.position), 
+                || Physics2D.RaycastAll(transform.position, 
+                    PlayerR.transform.position - transform.position, 
                     Radius, LayerMask.GetMask(new string[] { "RedPlayer" })).Length > 0)
             {
                 if (PlayerGCol.bounds.Contains(transform.position)
-                    || Physics2D.RaycastAll((Vector2)transform.position,
-                        (Vector2)(PlayerG.transform.position - transform.position),
+                    || Physics2D.RaycastAll(transform.position,
+                        PlayerG.transform.position - transform.position,
                         Radius, LayerMask.GetMask(new string[] { "GreenPlayer" })).Length > 0)
                 {
                     if (PlayerBCol.bounds.Contains(transform.position)
-                        || Physics2D.RaycastAll((Vector2)transform.position,
-                            (Vector2)(PlayerB.transform.position - transform.position),
+                        || Physics2D.RaycastAll(transform.position,
+                            PlayerB.transform.position - transform.position,
                             Radius, LayerMask.GetMask(new string[] { "BluePlayer" })).Length > 0)
                     {
                         isEnded = true;

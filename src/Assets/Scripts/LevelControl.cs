@@ -126,7 +126,7 @@ public class LevelControl : MonoBehaviour
         //Freeze platforms
         foreach (GameObject a in MakeUnwalkable)
         {
-            a.layer = LayerMask.NameToLayer((string)Library.Data.noColors);
+            a.layer = LayerMask.NameToLayer(Library.Data.noColors);
         }
     }
 

@@ -43,7 +43,7 @@ public class Library : MonoBehaviour
         }
 
         // start playing music on repeat
-        AudioSource audio = this.gameObject.AddComponent<AudioSource>() as AudioSource;
+        AudioSource audio = this.gameObject.AddComponent<AudioSource>();
         audio.loop = true;
         audio.clip = this.sound;
         audio.Play();
