@@ -92,10 +92,8 @@ public class MovmentControl : MonoBehaviour
             Jump();
         }
 
-        Vector2 myVelocity = myRigid.velocity;
-
         // Handles animation
-        if (myVelocity.y < -10)
+        if (myRigid.velocity.y < -10)
         {
             myAnim.Play("PlayerFall");
             if (myRigid.velocity.x > 0)
