@@ -104,8 +104,8 @@ public class MainControl : MonoBehaviour {
         float ratio = (Time.fixedTime - startEndTime) / currentLevel.CameraMoveTime;
 
         float highhestPoint = Mathf.Max(currentLevel.CamSize,levels[currentLevelNumber + 1].CamSize)+ 1;
-        Vector3 siatCamLoc = currentLevel.CamLoc;
-        float siatCamSize = currentLevel.CamSize;
+        Vector3 startCamLoc = currentLevel.CamLoc;
+        float startCamSize = currentLevel.CamSize;
         Vector3 nextCamLoc = levels[currentLevelNumber + 1].CamLoc;
         float   nextCamSize= levels[currentLevelNumber + 1].CamSize;
         float ratioy = 0;
@@ -123,14 +123,14 @@ public class MainControl : MonoBehaviour {
 
         if (ratio <= 0.5f)
         {
-            mainCamera.orthographicSize = siatCamSize + ratioy * 2 * (highhestPoint - siatCamSize);
+            mainCamera.orthographicSize = startCamSize + ratioy * 2 * (highhestPoint - startCamSize);
         }
         else
         {
            mainCamera.orthographicSize = highhestPoint + (ratioy - 0.5f) * 2*(nextCamSize- highhestPoint);
         }
         
-        this.nextCamLoc = siatCamLoc+ratioy * (nextCamLoc- siatCamLoc);
+        this.nextCamLoc = startCamLoc+ratioy * (nextCamLoc- startCamLoc);
         mainCamera.transform.position = this.nextCamLoc;
 
         if (Time.fixedTime - startEndTime >= currentLevel.CameraMoveTime)
