@@ -60,13 +60,13 @@ public class MovmentControl : MonoBehaviour
     {
         control = new AssemblyCSharp.KeyboardController(moveLeftKey, moveRightKey, jumpKey);
 
-        Test_Move();
+        Move();
 
         return;
     }
 
     // Handles movment
-    public void Test_Move()
+    public void Move()
     {
         bool hasMoved = false;
         // Moves right and left, acording to input
