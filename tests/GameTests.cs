@@ -1,4 +1,4 @@
-// One test a job, through the example's scenes and the stand-in's frame loop.
+// One test for each thing the game does, through the example's scenes and the stand-in's frame loop.
 using System.Linq;
 using UnityEngine;
 using Xunit;
